@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class MainMenu : MonoBehaviour
 {
-    public LevelManager levelManager;
+    public GameManager levelManager;
     public GameObject nextLevelPanel;
 
     // Start is called before the first frame update
