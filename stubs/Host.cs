@@ -27,8 +27,7 @@ namespace UnityEngine
         {
             objects.ForEach(o => o.kept = false);
             Input.held = new HashSet<KeyCode>();
-            pendingScene = scene;
-            Load();
+            Load(scene);
         }
 
         /// <summary>One frame, one fixed step long, with those keys held.</summary>
@@ -51,10 +50,11 @@ namespace UnityEngine
                 Resume(routine.owner, routine.body);
             }
             Send("LateUpdate");
-            if (pendingScene != null)
+            if (pendingScene is int scene)
             {
+                pendingScene = null;
                 beforeLoad?.Invoke();
-                Load();
+                Load(scene);
             }
         }
 
@@ -75,14 +75,13 @@ namespace UnityEngine
             }
         }
 
-        static void Load()
+        static void Load(int scene)
         {
             objects.RemoveAll(o => !o.kept);
             routines.RemoveAll(r => !r.owner.gameObject.kept);
             touching.Clear();
-            activeScene = pendingScene.Value;
-            pendingScene = null;
-            scenes[activeScene]();
+            activeScene = scene;
+            scenes[scene]();
             foreach (MonoBehaviour script in Components<MonoBehaviour>().Where(s => !s.awoken))
             {
                 script.awoken = true;
