@@ -6,8 +6,8 @@ public class TemporaryLoader : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Looks up the GameManager by tag and overwrites any manager assigned in the inspector.
-        gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
+        // Looks up the GameManager by tag; with none tagged, the one assigned in the inspector stays.
+        gameManager = GameObject.FindGameObjectWithTag("GameManager")?.GetComponent<GameManager>() ?? gameManager;
     }
 
     public void LoadNextLevel()

@@ -109,6 +109,13 @@ public class GameTests
     {
         Play(1, "wait 1", "ui Loader LoadNextLevel");
         Assert.Equal("and you're done!!", Manager.nextLevelText.text);
+        // With no object tagged, the manager set in the inspector stays.
+        Play(1);
+        GameManager manager = Manager;
+        manager.gameObject.tag = "Untagged";
+        GameObject.Find("Loader").GetComponent<TemporaryLoader>().gameManager = manager;
+        Then("wait 1", "ui Loader LoadNextLevel");
+        Assert.Equal("GoToNextLevel", manager.levelTransitionAnimator.lastTrigger);
     }
 
     [Fact]
