@@ -147,18 +147,18 @@ public class Player : MonoBehaviour
     /// Rounds x and z to the nearest whole cell and leaves height alone; 2.4 becomes 2 and 2.6
     /// becomes 3.
     /// </summary>
-    Vector3 DiscreteVector3(Vector3 v)
+    Vector3 DiscreteVector3(Vector3 position)
     {
-        if (v.x % 1.0f != 0.0f)
+        if (position.x % 1.0f != 0.0f)
         {
-            v.x = Mathf.Round(v.x);
+            position.x = Mathf.Round(position.x);
         }
-        if (v.z % 1.0f != 0.0f)
+        if (position.z % 1.0f != 0.0f)
         {
-            v.z = Mathf.Round(v.z);
+            position.z = Mathf.Round(position.z);
         }
 
-        return v;
+        return position;
     }
 
     private void OnTriggerEnter(Collider other)
